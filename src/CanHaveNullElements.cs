@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// Marker with no members, allowed on fields only.
+/// </summary>
+[AttributeUsage (AttributeTargets.Field)]
+public class CanHaveNullElements : Attribute
+{
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public static class PlayerPrefsBackup
+{
+	public static void ExportPrefs ()
+	{
+	}
+
+	public static void ImportPrefs ()
+	{
+	}
+}
