@@ -5,7 +5,7 @@ using System.Diagnostics;
 
 public static class ConfigLoader
 {
-	public const string CONFIG_WEBSITE = "https://config-host.example/site/gameconfig/";
+	public static string CONFIG_WEBSITE = "https://config-host.example/site/gameconfig/";
 	public static bool isLoading = false;
 	public static bool hasLoaded = false;
 	public static event Action OnConfigLoadedEvent;

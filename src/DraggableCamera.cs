@@ -20,9 +20,6 @@ public abstract class DraggableCamera : CheckedMonoBehaviour
 
     public float cameraDragSpeed = 0.05f;
 
-    /// <summary>
-    /// touchScreen is never assigned in the code shown; it must be set before OnEnable subscribes.
-    /// </summary>
     [System.NonSerialized] private TouchScreen touchScreen;
     protected bool isDragEnabled = true;
 

@@ -424,9 +424,9 @@ public class GameDragIntoBuckets : Game {
 
         Debug.Log("OnCanceledTap");
 
-        // draggedSprite is null when the touch began off a sprite, and this line reads it without
-        // a check.
-        draggedSprite.transform.position = initialDraggedSpritePos;
+        if (null != draggedSprite) {
+            draggedSprite.transform.position = initialDraggedSpritePos;
+        }
 
         draggedSprite = null;
         hasDragged = false;

@@ -31,6 +31,7 @@ public abstract class PagedFlowMenu : CheckedMonoBehaviour
 	private float fSpaceBetweenPages;
 	
 	private float fTotalListWidth;
+	[System.NonSerialized]
 	protected TouchScreen touchScreen;
 	
 	protected AsyncOperation loadingLevelProgress;
@@ -320,8 +321,6 @@ public abstract class PagedFlowMenu : CheckedMonoBehaviour
 	
 	protected virtual void OnEnable()
 	{
-		// touchScreen is set in Start. Unity calls OnEnable before Start, so at the first enable
-		// touchScreen may still be null.
 		touchScreen.OnTapEvent += OnTap;
 		touchScreen.OnDragEvent += OnDrag;
 		touchScreen.OnTouchDownEvent += OnTouchDown;
