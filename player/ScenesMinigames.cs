@@ -83,6 +83,8 @@ public static partial class Scenes
 		var game = MakeGameCamera<GameCorrectionTask>();
 		game.columns = 4;
 		game.rows = 3;
+		// Narrower than the default, so the target's frame left of the table stays on screen.
+		game.fieldMaxWidth = 2.2f;
 		game.prefabTileBg = prefabTableTile;
 		game.prefabSprites = Assets.Instance.sprites;
 		game.prefabSpriteToMark = game.prefabSprites[0];

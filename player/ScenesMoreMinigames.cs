@@ -69,7 +69,8 @@ public static partial class Scenes
 
 	/// <summary>
 	/// Pictures in a row at the top, buckets in a row below; picture i belongs to bucket
-	/// bucketOfSprite[i] (the last bucket is a spare).
+	/// bucketOfSprite[i] (the last bucket is a spare). A background with a collider lies behind
+	/// them, so a dragged picture follows the touch over empty space too.
 	/// </summary>
 	static void MakeBucketsScene(GameDragIntoBuckets game, string prefix)
 	{
@@ -77,6 +78,7 @@ public static partial class Scenes
 		int[] bucketOfSprite = { 2, 0, 1 };
 		var pictures = tk2dSpriteCollectionData.CreateBlank(prefix + "Pictures", names, 0.4f, 0.4f);
 		var bucketArt = tk2dSpriteCollectionData.CreateBlank(prefix + "Buckets", new string[] { "bucket" }, 0.5f, 0.5f);
+		MakeSprite("Background", tk2dSpriteCollectionData.CreateBlank(prefix + "Background", new string[] { "bg" }, 3.6f, 2.4f), 0, new Vector3(0, 0.2f, 1));
 		game.buckets = new tk2dSprite[4];
 		for (int i = 0; i < game.buckets.Length; ++i) {
 			game.buckets[i] = MakeSprite("Bucket" + (i + 1), bucketArt, 0, new Vector3(-0.9f + 0.6f * i, -0.3f, 0));
