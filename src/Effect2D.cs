@@ -19,6 +19,7 @@ public class Effect2D :  CheckedMonoBehaviour
 	private void OnEnable()
 	{
 	    nFrame = 0;
+	    nLoopCounter = 0;
 	    fSecRemainTillNextFrame = pauseBtwFrames;
 		// texFrames must hold at least one texture, otherwise indexing frame 0 throws here.
 		GetComponent<Renderer>().material.mainTexture = texFrames[0];//at least for the first frame show the texture
@@ -43,8 +44,6 @@ public class Effect2D :  CheckedMonoBehaviour
 	            }
 	            else
 	            {
-	                // nLoopCounter is not reset in OnEnable, so a pooled instance that is reused
-	                // keeps its old loop count.
 	                if (++nLoopCounter >= loops)
 	                {
 	                    //we're already iterated enough time, kill ourselves
