@@ -169,6 +169,7 @@ public class GameMemory : Game {
 	/// </summary>
 	protected override void StartNewRound() {
 		ClearAllCards();
+		isAllowedToTapCards = false;
 
 		PlacePairsRandomly();
 

@@ -118,6 +118,11 @@ public class MinigamesTests
 			}
 			Assert.Equal(pair == pairs.Last(), TestSupport.Printed("audioVictory"));
 		}
+		// The next round shows its cards again, and taps wait for them to close.
+		Engine.RunFor(2.1f);
+		Assert.All(cards, c => Assert.True(c.IsOpen));
+		Tap(cards[0].transform.position);
+		Assert.Equal(1, TestSupport.CountPrinted("audioWrongTap"));
 		Assert.False(TestSupport.Printed("ERROR"));
 	}
 
