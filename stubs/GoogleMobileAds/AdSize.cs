@@ -17,7 +17,6 @@ namespace GoogleMobileAds.Api
 
 	public enum AdPosition
 	{
-		Top,
-		Bottom
+		Top
 	}
 }

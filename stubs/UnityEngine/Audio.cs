@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's AudioSource and AudioClip: nothing is heard; each call prints a line naming the clip.
 namespace UnityEngine {
 	public class AudioClip : Object {
-		public AudioClip() {}
 		public AudioClip(string name) { this.name = name; }
 	}
 

@@ -1,10 +1,8 @@
 // Stand-in for the Unity engine's Camera: an orthographic view of the screen's size, honouring the camera transform, for screen/world conversions.
 namespace UnityEngine {
 	public class Camera : Behaviour {
-		public bool orthographic { get; set; } = true;
 		public float orthographicSize { get; set; } = 5f;
 		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
 
 		public float aspect { get { return Screen.width / (float)Screen.height; } }
 		public int pixelWidth { get { return Screen.width; } }

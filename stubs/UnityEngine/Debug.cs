@@ -2,7 +2,6 @@
 namespace UnityEngine {
 	public static class Debug {
 		public static void Log(object message) { Engine.Print("LOG: " + message); }
-		public static void LogWarning(object message) { Engine.Print("WARNING: " + message); }
 		public static void LogError(object message) { Engine.Print("ERROR: " + message); }
 	}
 }

@@ -14,8 +14,6 @@ namespace UnityEngine {
 		public bool activeSelf { get { return m_Active; } }
 		public bool activeInHierarchy { get { return m_Active && (transform.parentT == null || transform.parentT.gameObject.activeInHierarchy); } }
 
-		public GameObject() : this("New Game Object") {}
-
 		public GameObject(string name, params Type[] components) {
 			this.name = name;
 			isAsset = Engine.BuildingPrefabs;
@@ -44,9 +42,8 @@ namespace UnityEngine {
 		/// Adds the [RequireComponent] types first when absent; a scene object's new behaviour gets Awake/OnEnable at once.
 		public Component AddComponent(Type type) {
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type required in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (required != null && !required.IsAbstract && GetComponent(required) == null)
-						AddComponent(required);
+				if (r.m_Type0 != null && !r.m_Type0.IsAbstract && GetComponent(r.m_Type0) == null)
+					AddComponent(r.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			if (c is MonoBehaviour)
@@ -62,8 +59,6 @@ namespace UnityEngine {
 		}
 
 		public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
-
-		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
 
@@ -81,12 +76,10 @@ namespace UnityEngine {
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			Send(methodName, value, options, false);
 		}
-		public void SendMessage(string methodName, SendMessageOptions options) { Send(methodName, null, options, false); }
 
 		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			Send(methodName, value, options, true);
 		}
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { Send(methodName, null, options, true); }
 
 		/// Calls the method (no parameter or one) on every MonoBehaviour; as in the engine, inactive objects get no message.
 		void Send(string methodName, object value, SendMessageOptions options, bool broadcast) {

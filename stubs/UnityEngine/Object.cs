@@ -45,7 +45,6 @@ namespace UnityEngine {
 
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 
 		/// Live scene objects of that type (GameObjects or components of active objects), not assets.
 		public static Object[] FindObjectsOfType(Type type) {

@@ -43,8 +43,6 @@ namespace UnityEngine {
 	}
 
 	public static class Physics {
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity); }
-
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) {
 			hitInfo = new RaycastHit();
 			float best = maxDistance;

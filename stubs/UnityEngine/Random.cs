@@ -1,11 +1,9 @@
-// Stand-in for the Unity engine's Random: a seedable generator (InitState or seed) with Unity's Range rules.
+// Stand-in for the Unity engine's Random: a seedable generator (InitState) with Unity's Range rules.
 namespace UnityEngine {
 	public static class Random {
-		static int currentSeed = System.Environment.TickCount;
-		static System.Random rng = new System.Random(currentSeed);
+		static System.Random rng = new System.Random(System.Environment.TickCount);
 
-		public static void InitState(int seed) { currentSeed = seed; rng = new System.Random(seed); }
-		public static int seed { get { return currentSeed; } set { InitState(value); } }
+		public static void InitState(int seed) { rng = new System.Random(seed); }
 
 		// [0, 1], both ends included
 		public static float value { get { return (float)(rng.Next(0x1000001) / (double)0x1000000); } }

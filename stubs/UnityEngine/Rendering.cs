@@ -14,7 +14,6 @@ namespace UnityEngine {
 		public Color[] colors { get { return (Color[])m_Colors.Clone(); } set { m_Colors = value != null ? (Color[])value.Clone() : new Color[0]; } }
 		/// Assigning triangles recalculates the bounds, as in the engine.
 		public int[] triangles { get { return (int[])m_Triangles.Clone(); } set { m_Triangles = value != null ? (int[])value.Clone() : new int[0]; RecalculateBounds(); } }
-		public int vertexCount { get { return m_Vertices.Length; } }
 		public Bounds bounds { get; set; }
 
 		public void RecalculateBounds() {

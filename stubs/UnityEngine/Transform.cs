@@ -30,8 +30,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
-
 		/// Setting it keeps the world position, rotation and scale (SetParent(value, true)).
 		public Transform parent {
 			get { return parentT; }
@@ -62,9 +60,6 @@ namespace UnityEngine {
 			if (wasActive != gameObject.activeInHierarchy)
 				Engine.SyncTree(gameObject);
 		}
-
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 
 		/// Over a copy of the children, so they may be reparented or destroyed meanwhile.
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }

@@ -4,7 +4,7 @@ using UnityEngine;
 [System.Serializable]
 public class tk2dSpriteDefinition
 {
-	public enum FlipMode { None, Tk2d, TPackerCW }
+	public enum FlipMode { None, Tk2d }
 
 	public string name;
 	/// <summary>Local bounds: [0] center, [1] size.</summary>
