@@ -254,13 +254,14 @@ public class GameDragIntoBuckets : Game {
 
     protected override void DrawCustomGameGUI() {
         // The OK button appears only once the placement count equals the sprite count. A wrong
-        // answer clears the highlights and leaves the sprites where they are.
+        // answer clears the selection and its highlight and leaves the sprites where they are.
         if (!isRoundWon && AreAllSpritesPlaced() && GUIUtils.DrawButton(rectBtnNext, string.Empty, CustomStyle.BTN_OK)) {
             CheckVictory();
             if (!isRoundWon) {
                 AudioUtils.PlaySound(GetComponent<AudioSource>(), Assets.Instance.audioWrongTap);
                 Assets.Instance.voiceWrong.Say(GetComponent<AudioSource>());
                 UnmarkAllSprites();
+                selectedSprite = null;
             }
         }
     }

@@ -220,7 +220,11 @@ public abstract class GameRecallSubset : Game
 	{
 		var child = sprite.GetComponentInChildren<SpriteHighlight>();
 		if (null != child)
+		{
+			// Detached, since Destroy waits for the frame's end and the sprite may be measured before.
+			child.transform.parent = null;
 			Destroy(child.gameObject);
+		}
 		markedSprites.Remove(sprite);
 	}
 	

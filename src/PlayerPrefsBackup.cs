@@ -37,6 +37,7 @@ public static class PlayerPrefsBackup
 		if (!XMLSerialization.FileExistsInPersistentStorage (BACKUP_FILE_NAME))
 			return;
 		foreach (IntPref pref in XMLSerialization.LoadObjectFromPersistentFile<List<IntPref>> (BACKUP_FILE_NAME))
-			PlayerPrefs.SetInt (pref.key, pref.value);
+			if (!PlayerPrefs.HasKey (pref.key))
+				PlayerPrefs.SetInt (pref.key, pref.value);
 	}
 }

@@ -38,6 +38,14 @@ public class MoreMinigamesTests
 		Assert.Equal(cells.Count, cells.Distinct().Count());
 	}
 
+	/// <summary>
+	/// Each picture's longer side is the given one: none was measured with a highlight on it.
+	/// </summary>
+	static void AssertSide(IEnumerable<tk2dSprite> shown, float side)
+	{
+		Assert.All(shown, s => Assert.Equal(side, Mathf.Max(s.GetComponent<Renderer>().bounds.size.x, s.GetComponent<Renderer>().bounds.size.y), 3));
+	}
+
 	static void Tap(params Component[] objects)
 	{
 		foreach (var c in objects) {
@@ -114,6 +122,7 @@ public class MoreMinigamesTests
 		AssertTable(subset, all, new[] { -0.8f, 0, 0.8f }, new[] { 0.2f });
 		Assert.True(Says("STR_RECALL_SUBSET_MEMORIZE"));
 		Assert.DoesNotContain(all, Marked);
+		AssertSide(subset, 0.64f);
 		Press("BTN_OK");
 		Tap(subset);
 		Press("BTN_OK");
@@ -149,10 +158,14 @@ public class MoreMinigamesTests
 		Press("BTN_OK");
 		Assert.True(TestSupport.Printed("Sound: PlayOneShot audioVictory"));
 
+		// the next round shows 7 of 8, so at least one that was marked
+		game.fullSetSize = 8;
+		game.correctSubsetSize = 7;
 		Engine.RunFor(2.1f);
 		Assert.Equal(2, TestSupport.CountPrinted("audioNewRound"));
 		Assert.Same(population, game.spritesPopulationForRandomPick);
-		Assert.Equal(2, population.Count(Shown));
+		Assert.Equal(7, population.Count(Shown));
+		AssertSide(population.Where(Shown), 0.48f);
 		Assert.Empty(Object.FindObjectsOfType<SpriteHighlight>());
 		Assert.False(TestSupport.Printed("ERROR"));
 	}
@@ -189,9 +202,16 @@ public class MoreMinigamesTests
 		Assert.True(Near(b[0].transform.position + slot, shoe.transform.position) && Near(shoe0, hat.transform.position));
 		Assert.Null(TestSupport.FindGUI("BTN_OK"));
 
-		Tap(hat, b[3]);
+		Tap(hat, b[3], glove);
+		Assert.True(Marked(glove));
 		Press("BTN_OK");
 		Assert.Equal(1, TestSupport.CountPrinted("audioWrongTap"));
+		// a wrong OK leaves nothing selected: the empty bucket takes no picture
+		Tap(b[2]);
+		Assert.True(Near(b[1].transform.position + slot, glove.transform.position) && !Marked(glove));
+		Tap(glove);
+		Assert.True(Marked(glove));
+		Tap(glove);
 		DragTo(hat, b[2].transform.position);
 		Press("BTN_OK");
 		Assert.True(TestSupport.Printed("Sound: PlayOneShot audioVictory"));

@@ -72,10 +72,14 @@ public class StorageTests
 		PlayerPrefs.SetInt("USER_SATISFACTION_SURVEY_NUM_LAUNCHED", 4);
 		PlayerPrefsBackup.ExportPrefs();
 		PlayerPrefs.DeleteAll();
-		PlayerPrefs.SetInt("music", 1);
 		PlayerPrefsBackup.ImportPrefs();
 		Assert.Equal(0, PlayerPrefs.GetInt("music", 1));
 		Assert.Equal(4, PlayerPrefs.GetInt("USER_SATISFACTION_SURVEY_NUM_LAUNCHED"));
 		Assert.False(PlayerPrefs.HasKey("sound"));
+
+		// A pref changed after the backup keeps its new value.
+		PlayerPrefs.SetInt("music", 1);
+		PlayerPrefsBackup.ImportPrefs();
+		Assert.Equal(1, PlayerPrefs.GetInt("music"));
 	}
 }
