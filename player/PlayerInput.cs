@@ -30,7 +30,11 @@ public static class PlayerInput
 				Drag(Number(words[1]), Number(words[2]), Number(words[3]), Number(words[4]));
 				break;
 			case "cancel":
-				Cancel(words.Length > 2 ? new Vector2(Number(words[1]), Number(words[2])) : new Vector2(Screen.width / 2, Screen.height / 2));
+				if (words.Length > 4) {
+					Cancel(Number(words[1]), Number(words[2]), Number(words[3]), Number(words[4]));
+				} else {
+					Cancel(words.Length > 2 ? new Vector2(Number(words[1]), Number(words[2])) : new Vector2(Screen.width / 2, Screen.height / 2));
+				}
 				break;
 			case "key":
 				Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
@@ -65,6 +69,13 @@ public static class PlayerInput
 
 	public static void Drag(float x1, float y1, float x2, float y2)
 	{
+		PressAndMove(x1, y1, x2, y2);
+		Engine.PointerUp();
+		Engine.Frame();
+	}
+
+	static void PressAndMove(float x1, float y1, float x2, float y2)
+	{
 		const int steps = 10;
 		Engine.PointerDown(new Vector2(x1, y1));
 		Engine.Frame();
@@ -72,14 +83,22 @@ public static class PlayerInput
 			Engine.PointerMove(new Vector2(x1 + (x2 - x1) * n / steps, y1 + (y2 - y1) * n / steps));
 			Engine.Frame();
 		}
-		Engine.PointerUp();
-		Engine.Frame();
 	}
 
 	public static void Cancel(Vector2 point)
 	{
 		Engine.PointerDown(point);
 		Engine.Frame();
+		Engine.PointerCancel();
+		Engine.Frame();
+	}
+
+	/// <summary>
+	/// Press, move in steps, then the system cancels the touch.
+	/// </summary>
+	public static void Cancel(float x1, float y1, float x2, float y2)
+	{
+		PressAndMove(x1, y1, x2, y2);
 		Engine.PointerCancel();
 		Engine.Frame();
 	}
@@ -91,13 +110,13 @@ public static class PlayerInput
 	}
 
 	/// <summary>
-	/// The last frame: each GUI button, label and texture, then each visible world object that has
-	/// a renderer or collider, with its rect in GUI coordinates (origin top left).
+	/// The last frame: each GUI button, label and texture, then each visible world object, by its
+	/// enabled renderer or, when it has none, its collider, with its rect in GUI coordinates (origin top left).
 	/// </summary>
 	public static string ScreenText()
 	{
 		var text = new StringBuilder();
-		text.AppendFormat("--- screen {0}x{1}, scene {2}\n", Screen.width, Screen.height, Application.loadedLevelName);
+		text.AppendFormat("--- screen {0}x{1}{2}, scene {3}\n", Screen.width, Screen.height, Screen.fullScreen ? " fullscreen" : "", Application.loadedLevelName);
 		foreach (var record in Engine.LastGUI) {
 			text.AppendFormat("{0} {1}", record.kind, RectText(record.rect));
 			if (!string.IsNullOrEmpty(record.text)) {
@@ -120,7 +139,7 @@ public static class PlayerInput
 				}
 			}
 			foreach (var collider in UnityEngine.Object.FindObjectsOfType<Collider>()) {
-				if (collider.enabled && seen.Add(collider.gameObject)) {
+				if (collider.enabled && collider.GetComponent<Renderer>() == null && seen.Add(collider.gameObject)) {
 					text.AppendFormat("object {0} {1}\n", collider.gameObject.name, RectText(ScreenRect(camera, collider.bounds)));
 				}
 			}

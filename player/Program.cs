@@ -1,5 +1,5 @@
 // The start: does the engine's part of building the project's scenes and feeding them a player's
-// taps. `dotnet run --project player -- [Scene] [--size WxH] [--display WxH] [--platform P] [--data DIR]`
+// taps. `dotnet run --project player -- [Scene] [--size WxH] [--display WxH] [--platform P] [--density D] [--data DIR]`
 using System;
 using UnityEngine;
 
@@ -20,6 +20,9 @@ public static class Program
 				break;
 			case "--platform":
 				Engine.Platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[++i], true);
+				break;
+			case "--density":
+				Engine.DisplayDensity = float.Parse(args[++i], System.Globalization.CultureInfo.InvariantCulture);
 				break;
 			case "--data":
 				Engine.DataFolder = args[++i];

@@ -99,6 +99,16 @@ public class PathAndSpriteTests
 
 		clipped.clipTopRight = new Vector2(1.5f, -1);
 		Assert.True(clipped.clipTopRight == new Vector2(1, 0));
+
+		// saved with an id past the collection: falls back to sprite 0
+		Engine.BuildingPrefabs = true;
+		var saved = new GameObject("saved").AddComponent<tk2dClippedSpriteSample>();
+		saved.SetSprite(collection, 0);
+		TestSupport.SetField(saved, "_spriteId", 7);
+		Engine.BuildingPrefabs = false;
+		var copy = ((GameObject)Object.Instantiate(saved.gameObject)).GetComponent<tk2dClippedSpriteSample>();
+		Assert.Equal(0, copy.spriteId);
+		Assert.Equal(4, copy.GetComponent<MeshFilter>().mesh.vertices.Length);
 	}
 
 	static void AssertNear(Vector2[] expected, Vector2[] actual)

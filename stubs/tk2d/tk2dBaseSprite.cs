@@ -49,7 +49,8 @@ public abstract class tk2dBaseSprite : MonoBehaviour
 
 	protected void Awake()
 	{
-		if (collection) {
+		// An out-of-range id is left for a subclass's own check.
+		if (collection && _spriteId >= 0 && _spriteId < collection.Count) {
 			Build();
 		}
 	}
