@@ -54,7 +54,7 @@ public static class PlayerInput
 		}
 	}
 
-	static float Number(string word)
+	public static float Number(string word)
 	{
 		return float.Parse(word, CultureInfo.InvariantCulture);
 	}

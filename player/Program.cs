@@ -22,7 +22,7 @@ public static class Program
 				Engine.Platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[++i], true);
 				break;
 			case "--density":
-				Engine.DisplayDensity = float.Parse(args[++i], System.Globalization.CultureInfo.InvariantCulture);
+				Engine.DisplayDensity = PlayerInput.Number(args[++i]);
 				break;
 			case "--data":
 				Engine.DataFolder = args[++i];

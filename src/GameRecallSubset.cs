@@ -248,9 +248,7 @@ public abstract class GameRecallSubset : Game
 	{
 		if (markedSprites.Contains(sprite))
 		{
-			var child = sprite.GetComponentInChildren<SpriteHighlight>();
-			Destroy(child.gameObject);
-			markedSprites.Remove(sprite);
+			UnmarkSprite(sprite);
 		}
 		else
 		{
