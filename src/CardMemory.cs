@@ -74,7 +74,7 @@ public class CardMemory : CheckedMonoBehaviour
 	public bool isOjbectPartOfCard(GameObject obj)
 	{
         return sprBack.gameObject == obj || sprFront.gameObject == obj ||
-            curPicture.ContainsObject(obj);
+            (null != curPicture && curPicture.ContainsObject(obj));
 	}
 	
 	public Vector3 Size

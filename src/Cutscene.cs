@@ -198,8 +198,9 @@ public abstract class Cutscene : CheckedMonoBehaviour
 
     private void Update()
     {
-        // The back key acts like the prev button, which on the first line leaves the cutscene.
-        if (Input.GetKeyDown(KeyCode.Escape))
+        // The back key acts like the prev button, which on the first line leaves the cutscene. Like
+        // the buttons, it does nothing while a gate or survey is shown or a scene loads.
+        if (Input.GetKeyDown(KeyCode.Escape) && loadingLevelProgress == null && !ParentalGate.IsShown() && !UserSatisfactionSurvey.IsShown())
         {
             SwitchToPrevFrame();
         }

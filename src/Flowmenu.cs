@@ -221,8 +221,9 @@ public abstract class FlowMenu : CheckedMonoBehaviour
 				fListOffset -= fMovingDistance;
 		}
 		
-		// On Android the back key arrives as Escape.
-		if (Input.GetKeyDown(KeyCode.Escape))
+		// On Android the back key arrives as Escape. Like the buttons, it does nothing while a scene
+		// loads.
+		if (Input.GetKeyDown(KeyCode.Escape) && loadingLevelProgress == null)
 		{
 			OnClosePressed();
 			return;

@@ -327,7 +327,8 @@ public abstract class Game : CheckedMonoBehaviour
 
 	protected virtual void Update()
 	{
-		if (Input.GetKeyDown(KeyCode.Escape)) {
+		// Like the buttons, the back key does nothing while a scene loads.
+		if (Input.GetKeyDown(KeyCode.Escape) && null == loadingLevelProgress) {
 			LoadPrevScene();
 			return;
 		}

@@ -7,6 +7,7 @@ public static class GameObjectsPool
 	private class Pool {
 		public Stack<GameObject> available	= new Stack<GameObject>();
 		public HashSet<GameObject> taken	= new HashSet<GameObject>();
+		public HashSet<GameObject> preallocated	= new HashSet<GameObject>(); // not taken yet
 	}
 
 	/// <summary>
@@ -33,10 +34,12 @@ public static class GameObjectsPool
 			obj.transform.localScale = prefab.transform.localScale;
 
 			// A reused object replays Awake and Start by message after its transform is reset, so
-			// its scripts reinitialise as a fresh one would.
+			// its scripts reinitialise as a fresh one would. A preallocated object taken for the
+			// first time has not started yet, so the engine starts it.
 			obj.BroadcastMessage("Awake", null, SendMessageOptions.DontRequireReceiver);
 			obj.SetActive(true);
-			obj.BroadcastMessage("Start", null, SendMessageOptions.DontRequireReceiver);
+			if (!pool.preallocated.Remove(obj))
+				obj.BroadcastMessage("Start", null, SendMessageOptions.DontRequireReceiver);
 
 			return obj;
 		}
@@ -84,6 +87,7 @@ public static class GameObjectsPool
 			if (null != parent)
 				obj.transform.parent = parent.transform;
 			pool.available.Push(obj);
+			pool.preallocated.Add(obj);
 			hostPoolOfObject[obj] = pool;
 		}
 	}

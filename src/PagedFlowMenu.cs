@@ -101,9 +101,9 @@ public abstract class PagedFlowMenu : CheckedMonoBehaviour
 		
 		touchScreen = GetComponent<TouchScreen>();
 		
-		// Restores the page saved in OnDisable under a key per scene. The value is not clamped, so
-		// a stale index from a shorter list can be focused.
-		FocusOnPage(PlayerPrefs.GetInt(Application.loadedLevelName + "_page_in_focus", 0));
+		// Restores the page saved in OnDisable under a key per scene, at most the last page, as
+		// the list may have shrunk since.
+		FocusOnPage(Mathf.Min(PlayerPrefs.GetInt(Application.loadedLevelName + "_page_in_focus", 0), Mathf.Max(0, nPages - 1)));
 	}
 	
 	protected void OnGUI()
@@ -236,10 +236,9 @@ public abstract class PagedFlowMenu : CheckedMonoBehaviour
 
     private void DrawSingleCenteredButton(int nButton, float fLeft, float fTop)
     {
-        // The centre of the full grid, including one trailing gap in each direction, so the button
-        // sits slightly right of and below the exact middle.
-        float fButtonCenterX = fLeft + buttonColumnsPerPage * (fButtonWidth + fSpaceBetweenColumns) * 0.5f;
-        float fButtonCenterY = fTop + buttonRowsPerPage * (fButtonHeight + fSpaceBetweenRows) * 0.5f;
+        // The centre of the full grid: n buttons and n - 1 gaps in each direction.
+        float fButtonCenterX = fLeft + (buttonColumnsPerPage * (fButtonWidth + fSpaceBetweenColumns) - fSpaceBetweenColumns) * 0.5f;
+        float fButtonCenterY = fTop + (buttonRowsPerPage * (fButtonHeight + fSpaceBetweenRows) - fSpaceBetweenRows) * 0.5f;
         Rect rectButton = new Rect(	fButtonCenterX - fButtonWidth * 0.5f,
                                     fButtonCenterY - fButtonHeight * 0.5f,
                                     fButtonWidth,
@@ -308,7 +307,8 @@ public abstract class PagedFlowMenu : CheckedMonoBehaviour
 
 		}
 
-		if(Input.GetKeyDown(KeyCode.Escape))
+		// Like the buttons, the back key does nothing while a scene loads.
+		if(Input.GetKeyDown(KeyCode.Escape) && loadingLevelProgress == null)
 		{
 			OnClosePressed();
 		}

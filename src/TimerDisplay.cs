@@ -57,6 +57,11 @@ public class TimerDisplay : CheckedMonoBehaviour
 	/// </summary>
 	public void StartTimerIfNotRunning()
 	{
+		// The time while stopped is not counted: the first update after a stop only records the time.
+		if (!this.isRunning)
+		{
+			this.lastTimeDisplayRepaintTimestamp = -1f;
+		}
 		this.isRunning = true;
 		this.isTemporarilyPaused = false;
 	}
@@ -125,13 +130,13 @@ public class TimerDisplay : CheckedMonoBehaviour
 	{
 		float num = 0f;
 		// A negative timestamp marks a fresh reset. The first update only records the time, so the
-		// interval before it is not counted.
+		// interval before it, and any pause within it, is not counted.
 		if (this.lastTimeDisplayRepaintTimestamp >= 0f)
 		{
 			num = Time.time - this.lastTimeDisplayRepaintTimestamp;
 			num -= this.durationFrozen;
-			this.durationFrozen = 0f;
 		}
+		this.durationFrozen = 0f;
 		this.lastTimeDisplayRepaintTimestamp = Time.time;
 		this.durationRunning += num;
 	}

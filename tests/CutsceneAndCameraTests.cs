@@ -91,6 +91,18 @@ public class CutsceneAndCameraTests
 		Assert.Equal(2, TestSupport.CountPrinted("cutscene prev scene"));
 		Tap("BTN_CLOSE");
 		Assert.True(TestSupport.Printed("cutscene exit"));
+
+		// Behind the parental gate, or while a scene loads, Escape does nothing.
+		ParentalGate.IS_ENABLED = true;
+		ParentalGate.OpenURLWithExplanation("https://example.org/", "");
+		ParentalGate.IS_ENABLED = !GameVersion.DEMO;
+		Engine.Frame();
+		PlayerInput.Key(KeyCode.Escape);
+		Tap("BTN_CLOSE");
+		Assert.False(ParentalGate.IsShown());
+		TestSupport.SetField(Object.FindObjectOfType<StoryHorizontal>(), "loadingLevelProgress", Application.LoadLevelAsync("StartScreen"));
+		PlayerInput.Key(KeyCode.Escape);
+		Assert.Equal(2, TestSupport.CountPrinted("cutscene prev scene"));
 		Assert.False(TestSupport.Printed("ERROR"));
 	}
 

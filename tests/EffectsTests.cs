@@ -73,6 +73,30 @@ public class EffectsTests
 		Assert.False(TestSupport.Printed("ERROR"));
 	}
 
+	class Counted : MonoBehaviour
+	{
+		public int starts;
+		void Start() { starts++; }
+	}
+
+	[Fact]
+	public void PoolStartsAPreallocatedObjectOnceAndAReusedOneAgain()
+	{
+		TestSupport.Start(null);
+		GameObjectsPool.Drain();
+		Engine.BuildingPrefabs = true;
+		var prefab = new GameObject("Counted").AddComponent<Counted>().gameObject;
+		Engine.BuildingPrefabs = false;
+		GameObjectsPool.PreallocateObjectInstances(prefab, 1, null);
+		var counted = GameObjectsPool.GetObjectInstance(prefab, Vector3.zero, Quaternion.identity).GetComponent<Counted>();
+		Engine.Frame();
+		Assert.Equal(1, counted.starts);
+		GameObjectsPool.FreeInstance(counted.gameObject);
+		Assert.Same(counted.gameObject, GameObjectsPool.GetObjectInstance(prefab, Vector3.zero, Quaternion.identity));
+		Engine.Frame();
+		Assert.Equal(2, counted.starts);
+	}
+
 	[Fact]
 	public void RandomObjectSpawnerSpawnsItsCountAroundItselfThenRemovesItself()
 	{

@@ -134,6 +134,8 @@ public class MenuScenesTests : IDisposable
 		Engine.RunFor(1.2f);
 		Assert.Equal("MinigamesSelection", Application.loadedLevelName);
 		TestSupport.ClickGUI("Correction task");
+		// Escape while the minigame loads starts no second load.
+		PlayerInput.Key(KeyCode.Escape);
 		AwaitScene("GameCorrectionTask");
 
 		// Back in the menu the last button is in focus again; exit and Escape lead to the start.
@@ -199,7 +201,11 @@ public class MenuScenesTests : IDisposable
 		Engine.RunFor(1.2f);
 		Assert.Equal("LanguageSetup", Application.loadedLevelName);
 		TestSupport.ClickGUI("Русский");
+		// Escape while the start screen loads loads it no second time.
+		PlayerInput.Key(KeyCode.Escape);
 		AwaitScene("StartScreen");
+		Engine.RunFor(1.2f);
+		Assert.Equal(2, TestSupport.CountPrinted("Scene loaded: StartScreen"));
 		Assert.NotNull(TestSupport.FindGUI("Играть"));
 		Assert.NotNull(TestSupport.FindGUI("Русский"));
 	}

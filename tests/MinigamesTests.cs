@@ -73,6 +73,9 @@ public class MinigamesTests
 		Assert.False(TestSupport.Printed(" shown"));
 		TestSupport.ClickGUI("BTN_CLOSE");
 		Assert.True(TestSupport.Printed("Ads: interstitial ad-1 shown"));
+		// Escape while it loads changes nothing.
+		PlayerInput.Key(KeyCode.Escape);
+		Assert.False(TestSupport.Printed("couldn't be loaded"));
 		Engine.RunFor(1.1f);
 		Assert.Equal("MinigamesSelection", Application.loadedLevelName);
 	}
@@ -124,6 +127,28 @@ public class MinigamesTests
 		Tap(cards[0].transform.position);
 		Assert.Equal(1, TestSupport.CountPrinted("audioWrongTap"));
 		Assert.False(TestSupport.Printed("ERROR"));
+	}
+
+	[Fact]
+	public void TimerCountsNeitherStoppedTimeNorAPauseTakenWhileStopped()
+	{
+		TestSupport.Start(null);
+		var timer = ((GameObject)Object.Instantiate(Assets.Instance.prefabTimerDisplay.gameObject)).GetComponent<TimerDisplay>();
+		timer.ShowTimer();
+		timer.StartTimer();
+		Engine.RunFor(1.1f);
+		timer.StopTimer();
+		Engine.RunFor(2);
+		timer.StartTimerIfNotRunning();
+		Engine.RunFor(1.1f);
+		Assert.Equal("00:02", Timer());
+		timer.StopTimer();
+		timer.FreezeTimer();
+		Engine.RunFor(2);
+		timer.UnfreezeTimer();
+		timer.StartTimer();
+		Engine.RunFor(1.1f);
+		Assert.Equal("00:01", Timer());
 	}
 
 	static string Hint(float tableLeft)
@@ -244,5 +269,23 @@ public class MinigamesTests
 		Assert.Equal(new[] { 6, 6, 4 }, rows.Select(r => r.Count));
 		Assert.Equal(rows[0].Take(4), rows[2]);
 		Assert.Equal(8, cards.GroupBy(c => c.PictureIndex).Count(g => g.Key >= 0 && g.Count() == 2));
+
+		// With an odd count one card has no picture; a tap on a card after it still opens that card.
+		Engine.RegisterScene("GameMemory7", () => {
+			typeof(Scenes).GetMethod("BuildMemory", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
+			Object.FindObjectOfType<GameMemory>().numCards = 7;
+		});
+		CardMemory[] odd;
+		int seed = 0;
+		do {
+			Random.InitState(seed++);
+			Engine.LoadScene("GameMemory7");
+			Engine.Frame();
+			odd = (CardMemory[])TestSupport.GetField(Object.FindObjectOfType<GameMemory>(), "cards");
+		} while (odd[6].PictureIndex < 0);
+		Engine.RunFor(2f);
+		Tap(odd[6].transform.position);
+		Assert.True(odd[6].IsOpen);
+		Assert.False(TestSupport.Printed("Object reference"));
 	}
 }
