@@ -83,10 +83,8 @@ public class ParentalGate : CheckedMonoBehaviour
 			int k = i / nButtonsInRow;
 			int m = i % nButtonsInRow;
 			
-			// The (m - 1) term means the first button is shifted left by one gap, and the whole
-			// row sits one gap left of centre.
-			float fLeft = fTotalLeft + m * fBtnWidth + ((m - 1) * fBtnWidth * relBtnSpacing);
-			float fTop = fTotalTop + k * fBtnHeight + ((k - 1) * fBtnHeight * relBtnSpacing);
+			float fLeft = fTotalLeft + m * fBtnWidth + (m * fBtnWidth * relBtnSpacing);
+			float fTop = fTotalTop + k * fBtnHeight + (k * fBtnHeight * relBtnSpacing);
 
 			rectReplies[i] = new Rect(fLeft, fTop, fBtnWidth, fBtnHeight);
 		}

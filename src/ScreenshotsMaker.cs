@@ -20,10 +20,8 @@ public class ScreenshotsMaker : MonoBehaviour
 	private void Update ()
 	{
 		if (Input.GetKeyDown (KeyCode.P)) {
-			// Parts are neither padded nor separated, so month 1 day 12 and month 11 day 2 both
-			// give "112".
-			string dateTime = string.Empty + DateTime.Now.Year + string.Empty + DateTime.Now.Month + string.Empty + DateTime.Now.Day
-				+ string.Empty + DateTime.Now.Hour + string.Empty + DateTime.Now.Minute + string.Empty + DateTime.Now.Second;
+			// Each part is padded to a fixed width, so different times give different names.
+			string dateTime = DateTime.Now.ToString("yyyyMMddHHmmss");
 			String pathToFile = Application.persistentDataPath + "/" + Language.CurrentLanguage ().ToString ()
 				+ "_" + Screen.width + "_" + Screen.height + "_" + dateTime + ".png";
 			Application.CaptureScreenshot (pathToFile, this.superSize);
