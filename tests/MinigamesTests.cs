@@ -250,16 +250,24 @@ public class MinigamesTests
 		Assert.Equal(newTiles.Count(s => s.name == game.prefabSpriteToMark.name + "(Clone)"), TestSupport.GetField(game, "numToMark"));
 	}
 
+	/// <summary>
+	/// The player's Memory scene under another name, with another card count and columns.
+	/// </summary>
+	static void RegisterMemory(string scene, int numCards, int numColumns)
+	{
+		Engine.RegisterScene(scene, () => {
+			typeof(Scenes).GetMethod("BuildMemory", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
+			var game = Object.FindObjectOfType<GameMemory>();
+			game.numCards = numCards;
+			game.numColumns = numColumns;
+		});
+	}
+
 	[Fact]
 	public void MemoryCapsCardsAtTwiceThePicturesAndShortensTheLastRow()
 	{
 		TestSupport.Start(null);
-		Engine.RegisterScene("GameMemory20", () => {
-			typeof(Scenes).GetMethod("BuildMemory", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
-			var game = Object.FindObjectOfType<GameMemory>();
-			game.numCards = 20;
-			game.numColumns = 6;
-		});
+		RegisterMemory("GameMemory20", 20, 6);
 		Engine.LoadScene("GameMemory20");
 		Engine.Frame();
 		// 8 pictures allow 16 cards: rows of 6, 6 and 4, the short one from the left.
@@ -271,10 +279,7 @@ public class MinigamesTests
 		Assert.Equal(8, cards.GroupBy(c => c.PictureIndex).Count(g => g.Key >= 0 && g.Count() == 2));
 
 		// With an odd count one card has no picture; a tap on a card after it still opens that card.
-		Engine.RegisterScene("GameMemory7", () => {
-			typeof(Scenes).GetMethod("BuildMemory", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
-			Object.FindObjectOfType<GameMemory>().numCards = 7;
-		});
+		RegisterMemory("GameMemory7", 7, 4);
 		CardMemory[] odd;
 		int seed = 0;
 		do {
