@@ -71,7 +71,7 @@ public class CardMemory : CheckedMonoBehaviour
 		this.prefabsPictures = prefabsPictures;
 	}
 	
-	public bool isOjbectPartOfCard(GameObject obj)
+	public bool IsObjectPartOfCard(GameObject obj)
 	{
         return sprBack.gameObject == obj || sprFront.gameObject == obj ||
             (null != curPicture && curPicture.ContainsObject(obj));

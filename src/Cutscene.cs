@@ -106,7 +106,7 @@ public abstract class Cutscene : CheckedMonoBehaviour
 		if (GUIUtils.DrawButton(rectNext, null, isCurLineLast && SHOW_OK_IN_LAST_FRAME ? CustomStyle.BTN_OK : CustomStyle.BTN_NEXT))
         {
             AudioUtils.PlaySound(GetComponent<AudioSource>(), Assets.Instance.audioButtonPress);
-            SwithToNextFrame();
+            SwitchToNextFrame();
         }
     }
 
@@ -147,7 +147,7 @@ public abstract class Cutscene : CheckedMonoBehaviour
         }
     }
 
-    private void SwithToNextFrame()
+    private void SwitchToNextFrame()
     {
         nCurLine++;
         if (nCurLine >= conversation.Length)

@@ -83,13 +83,13 @@ public class GUIResolutionSetup : PagedFlowMenu
 		}
 	}
 	
-	private void DrawSelectResolutionButton(int nResoltuion, Rect rectButton)
+	private void DrawSelectResolutionButton(int nResolution, Rect rectButton)
 	{
-		int newWidth = selectableResolutions [nResoltuion].width;
-		int newHeight = selectableResolutions [nResoltuion].height;
+		int newWidth = selectableResolutions [nResolution].width;
+		int newHeight = selectableResolutions [nResolution].height;
 		// A null explanation concatenates as empty, giving labels such as "960x640 ".
 		string sText = string.Empty + newWidth + "x" + newHeight + " " +
-			selectableResolutions[nResoltuion].explanation;
+			selectableResolutions[nResolution].explanation;
 		if (GUIUtils.DrawButton(rectButton, sText, CustomStyle.BTN_4_1))
 		{
             AudioUtils.PlaySound(GetComponent<AudioSource>(), Assets.Instance.audioButtonPress);

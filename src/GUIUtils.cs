@@ -94,7 +94,7 @@ public static class GUIUtils
 
 	private static void InitializeFonts()
 	{
-		// call this at the beginning of rendering of the fist scene after start of the game
+		// call this at the beginning of rendering of the first scene after start of the game
 		if (!areFontsInitialized)
 		{
 			areFontsInitialized = true;
@@ -107,29 +107,29 @@ public static class GUIUtils
 	{
 		// The authored sizes are cached once, so repeat calls scale from the originals and never
 		// compound. A font size of 20 at scale 2 stays 40 on every call.
-		if (cashedUnscaledFontSizes.Length == 0)
+		if (cachedUnscaledFontSizes.Length == 0)
 			CacheUnscaledFontSizes();
 
 		// The cached arrays are index-aligned with customStyles.
 		for (int n = 0; n < Assets.Instance.guiSkin.customStyles.Length; ++n)
 		{
             // The int casts truncate. 13 at scale 1.5 gives 19.
-            Assets.Instance.guiSkin.customStyles[n].fontSize = (int)(cashedUnscaledFontSizes[n] * GUIScale.Scale);
-            Assets.Instance.guiSkin.customStyles[n].padding.left = (int)(cashedUnscaledFontPaddingsLeft[n] * GUIScale.Scale);
-            Assets.Instance.guiSkin.customStyles[n].padding.right = (int)(cashedUnscaledFontPaddingsRight[n] * GUIScale.Scale);
+            Assets.Instance.guiSkin.customStyles[n].fontSize = (int)(cachedUnscaledFontSizes[n] * GUIScale.Scale);
+            Assets.Instance.guiSkin.customStyles[n].padding.left = (int)(cachedUnscaledFontPaddingsLeft[n] * GUIScale.Scale);
+            Assets.Instance.guiSkin.customStyles[n].padding.right = (int)(cachedUnscaledFontPaddingsRight[n] * GUIScale.Scale);
 		}
 	}
 	
 	private static void CacheUnscaledFontSizes()
 	{
-		cashedUnscaledFontSizes = new int[Assets.Instance.guiSkin.customStyles.Length];
-		cashedUnscaledFontPaddingsLeft = new int[Assets.Instance.guiSkin.customStyles.Length];
-		cashedUnscaledFontPaddingsRight = new int[Assets.Instance.guiSkin.customStyles.Length];
+		cachedUnscaledFontSizes = new int[Assets.Instance.guiSkin.customStyles.Length];
+		cachedUnscaledFontPaddingsLeft = new int[Assets.Instance.guiSkin.customStyles.Length];
+		cachedUnscaledFontPaddingsRight = new int[Assets.Instance.guiSkin.customStyles.Length];
 		for (int n = 0; n < Assets.Instance.guiSkin.customStyles.Length; ++n)
 		{
-			cashedUnscaledFontSizes[n] = Assets.Instance.guiSkin.customStyles[n].fontSize;
-			cashedUnscaledFontPaddingsLeft[n] = Assets.Instance.guiSkin.customStyles[n].padding.left;
-			cashedUnscaledFontPaddingsRight[n] = Assets.Instance.guiSkin.customStyles[n].padding.right;
+			cachedUnscaledFontSizes[n] = Assets.Instance.guiSkin.customStyles[n].fontSize;
+			cachedUnscaledFontPaddingsLeft[n] = Assets.Instance.guiSkin.customStyles[n].padding.left;
+			cachedUnscaledFontPaddingsRight[n] = Assets.Instance.guiSkin.customStyles[n].padding.right;
 		}
 	}
 	
@@ -200,7 +200,7 @@ public static class GUIUtils
 		return new Rect(left, Screen.height * 0.5f + top * GUIScale.Scale, width * GUIScale.Scale, height * GUIScale.Scale);
 	}
 
-	// lifetimeSec is a flaoting text lifetime in seconds
+	// lifetimeSec is a floating text lifetime in seconds
 	public static void ShowFloatingTextOnScreen(MonoBehaviour monoBehaviour, string sText, Font font, Vector2 vPosOnScreen, float lifetimeSec)
 	{
 		// The instance comes from the pool. It is returned by a coroutine on monoBehaviour, which
@@ -211,7 +211,7 @@ public static class GUIUtils
 		monoBehaviour.StartCoroutine(GameObjectsPool.FreeInstanceAfterDelay(floatingText, lifetimeSec));
 	}
 	
-	// lifetimeSec is a flaoting text lifetime in seconds
+	// lifetimeSec is a floating text lifetime in seconds
 	public static void ShowFloatingTextInWorld(MonoBehaviour monoBehaviour, string sText, Font font, Vector3 vPosInWorld, float lifetimeSec)
 	{
 		// monoBehaviour must carry a Camera. The result is in viewport coordinates (0 to 1), the
@@ -254,9 +254,9 @@ public static class GUIUtils
 	
 	private static bool areFontsInitialized = false;
 	
-	private static int[] cashedUnscaledFontSizes = new int[0];
+	private static int[] cachedUnscaledFontSizes = new int[0];
 
-    private static int[] cashedUnscaledFontPaddingsLeft = new int[0];
+    private static int[] cachedUnscaledFontPaddingsLeft = new int[0];
 
-    private static int[] cashedUnscaledFontPaddingsRight = new int[0];
+    private static int[] cachedUnscaledFontPaddingsRight = new int[0];
 }

@@ -284,7 +284,7 @@ public class GameDragIntoBuckets : Game {
         // Checks only that each solution pair is present. Because no bucket holds two sprites, a
         // full placement that matches every pair is the exact answer.
         foreach (PlacementInBucket sol in solution) {
-            if (!IsPlacemenetPresent(sol)) {
+            if (!IsPlacementPresent(sol)) {
                 return false;
             }
         }
@@ -293,7 +293,7 @@ public class GameDragIntoBuckets : Game {
         return true;
     }
 
-    private bool IsPlacemenetPresent(PlacementInBucket placement) {
+    private bool IsPlacementPresent(PlacementInBucket placement) {
         foreach (PlacementInBucket pl in curPlacement) {
             if (pl.sprite == placement.sprite && pl.bucket == placement.bucket) {
                 return true;
@@ -330,7 +330,7 @@ public class GameDragIntoBuckets : Game {
 
     #endregion
 
-    #region Carry spites around
+    #region Carry sprites around
 
     public void OnEnable() {
         EnableTouchEvents();

@@ -18,12 +18,12 @@ public class GameMemory : Game {
 	public int numColumns = 4;
 	/// <summary>
 	/// The maximum width of the area we can spread our cards on. 
-	/// We not only need this to define the maximum width, but also in order to decide whether the cards will be spread horizonally or vertically
+	/// We not only need this to define the maximum width, but also in order to decide whether the cards will be spread horizontally or vertically
 	/// </summary>
 	public float fieldMaxWidth = 2.2f;
 	/// <summary>
 	/// The maximum height of the area we can spread our cards on. 
-	/// We not only need this to define the maximum height, but also in order to decide whether the cards will be spread horizonally or vertically
+	/// We not only need this to define the maximum height, but also in order to decide whether the cards will be spread horizontally or vertically
 	/// </summary>
 	public float fieldMaxHeight = 1.9f;
 	/// <summary>
@@ -286,7 +286,7 @@ public class GameMemory : Game {
 
 	private CardMemory GetCardIfObjectIsCard(GameObject obj) {
 		foreach (CardMemory card in cards) {
-			if (card.isOjbectPartOfCard(obj)) {
+			if (card.IsObjectPartOfCard(obj)) {
 				return card;
 			}
 		}

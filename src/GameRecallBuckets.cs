@@ -31,7 +31,7 @@ public class GameRecallBuckets : GameDragIntoBuckets {
         RememberInitialPosOfBuckets();
 
         if (reshuffleBucketsAtStart) {
-            ReschuffleBuckets();
+            ReshuffleBuckets();
             RememberInitialPosOfBuckets();
         }
 
@@ -83,7 +83,7 @@ public class GameRecallBuckets : GameDragIntoBuckets {
         if (reschuffleBucketsWhenRecalling) {
             // Shuffles positions among the recorded spots only. The solution pairs sprites with
             // buckets, not places, so it still holds.
-            ReschuffleBuckets();
+            ReshuffleBuckets();
         }
 
         PlaceSpritesAtRoundStart();
@@ -100,7 +100,7 @@ public class GameRecallBuckets : GameDragIntoBuckets {
         }
     }
 
-    private void ReschuffleBuckets() {
+    private void ReshuffleBuckets() {
         List<Vector3> positions = new List<Vector3>(initialBucketPos);
         for (int i = 0; i < buckets.Length; ++i) {
             int posIdx = Random.Range(0, positions.Count);

@@ -105,7 +105,7 @@ public abstract class GameRecallSubset : Game
 	
 	private void ShowTableWithRandomlyPlacedSprites(List<tk2dSprite> sprites)
 	{
-		BuildReschuffledDisplayListFrom(sprites);
+		BuildReshuffledDisplayListFrom(sprites);
 		DetermineDisplayTableSize();
 		PutSpritesToTheirPositions();
 	}
@@ -114,7 +114,7 @@ public abstract class GameRecallSubset : Game
 	/// Random pair swaps, 2*Count of them; same-index picks are skipped, so fewer real swaps can
 	/// happen. The source list is copied, so its order stays intact.
 	/// </summary>
-	private void BuildReschuffledDisplayListFrom(List<tk2dSprite> sprites)
+	private void BuildReshuffledDisplayListFrom(List<tk2dSprite> sprites)
 	{
 		displayedSprites = new List<tk2dSprite>(sprites);
 		int numSwaps = sprites.Count * 2;

@@ -71,16 +71,16 @@ public class HexField
 		{
 			for (int column = 0; column < columns; column++)
 			{
-				tileNeighborsBitsets[index] = GetNighborsBitsetForTile(row, column, index);
+				tileNeighborsBitsets[index] = GetNeighborsBitsetForTile(row, column, index);
 				index++;
 			}
 		}
 	}
-	private byte GetNighborsBitsetForTile(int row, int column, int index)
+	private byte GetNeighborsBitsetForTile(int row, int column, int index)
 	{
 		byte centerVariant = tileVariants[index];
 		bool considerBorderAsNeighbor = ConsiderBorderAsNeighborForTileVariant(centerVariant);
-		byte nighborsBitset = 0;
+		byte neighborsBitset = 0;
 		// Even columns sit half a tile higher: their side neighbours are in this row and the row
 		// above.
 		if ((column & 1) == 0)
@@ -93,22 +93,22 @@ public class HexField
 			bool bottomLeft_in_bounds		= column > 0;
 			bool topLeft_in_bounds			= row < rows - 1 && column > 0;
 			if (top_in_bounds && tileVariants[index + columns] == centerVariant || !top_in_bounds && considerBorderAsNeighbor)
-				nighborsBitset |= (byte)(1 << (int)HexTileNeighbor.TOP);
+				neighborsBitset |= (byte)(1 << (int)HexTileNeighbor.TOP);
 
 			if (topRight_in_bounds && tileVariants[index + columns + 1] == centerVariant || !topRight_in_bounds && considerBorderAsNeighbor)
-				nighborsBitset |= (byte)(1 << (int)HexTileNeighbor.TOP_RIGHT);
+				neighborsBitset |= (byte)(1 << (int)HexTileNeighbor.TOP_RIGHT);
 
 			if (bottomRight_in_bounds && tileVariants[index + 1] == centerVariant || !bottomRight_in_bounds && considerBorderAsNeighbor)
-				nighborsBitset |= (byte)(1 << (int)HexTileNeighbor.BOTTOM_RIGHT);
+				neighborsBitset |= (byte)(1 << (int)HexTileNeighbor.BOTTOM_RIGHT);
 
 			if (bottom_in_bounds && tileVariants[index - columns] == centerVariant || !bottom_in_bounds && considerBorderAsNeighbor)
-				nighborsBitset |= (byte)(1 << (int)HexTileNeighbor.BOTTOM);
+				neighborsBitset |= (byte)(1 << (int)HexTileNeighbor.BOTTOM);
 
 			if (bottomLeft_in_bounds && tileVariants[index - 1] == centerVariant || !bottomLeft_in_bounds && considerBorderAsNeighbor)
-				nighborsBitset |= (byte)(1 << (int)HexTileNeighbor.BOTTOM_LEFT);
+				neighborsBitset |= (byte)(1 << (int)HexTileNeighbor.BOTTOM_LEFT);
 
 			if (topLeft_in_bounds && tileVariants[index + columns - 1] == centerVariant || !topLeft_in_bounds && considerBorderAsNeighbor)
-				nighborsBitset |= (byte)(1 << (int)HexTileNeighbor.TOP_LEFT);
+				neighborsBitset |= (byte)(1 << (int)HexTileNeighbor.TOP_LEFT);
 		}
 		else
 		{
@@ -123,25 +123,25 @@ public class HexField
 			bool topLeft_in_bounds			= true;
 
 			if (top_in_bounds && tileVariants[index + columns] == centerVariant || !top_in_bounds && considerBorderAsNeighbor)
-				nighborsBitset |= (byte)(1 << (int)HexTileNeighbor.TOP);
+				neighborsBitset |= (byte)(1 << (int)HexTileNeighbor.TOP);
 
 			if (topRight_in_bounds && tileVariants[index + 1] == centerVariant || !topRight_in_bounds && considerBorderAsNeighbor)
-				nighborsBitset |= (byte)(1 << (int)HexTileNeighbor.TOP_RIGHT);
+				neighborsBitset |= (byte)(1 << (int)HexTileNeighbor.TOP_RIGHT);
 
 			if (bottomRight_in_bounds && tileVariants[index - columns + 1] == centerVariant || !bottomRight_in_bounds && considerBorderAsNeighbor)
-				nighborsBitset |= (byte)(1 << (int)HexTileNeighbor.BOTTOM_RIGHT);
+				neighborsBitset |= (byte)(1 << (int)HexTileNeighbor.BOTTOM_RIGHT);
 
 			if (bottom_in_bounds && tileVariants[index - columns] == centerVariant || !bottom_in_bounds && considerBorderAsNeighbor)
-				nighborsBitset |= (byte)(1 << (int)HexTileNeighbor.BOTTOM);
+				neighborsBitset |= (byte)(1 << (int)HexTileNeighbor.BOTTOM);
 
 			if (bottomLeft_in_bounds && tileVariants[index - columns - 1] == centerVariant || !bottomLeft_in_bounds && considerBorderAsNeighbor)
-				nighborsBitset |= (byte)(1 << (int)HexTileNeighbor.BOTTOM_LEFT);
+				neighborsBitset |= (byte)(1 << (int)HexTileNeighbor.BOTTOM_LEFT);
 
 			if (topLeft_in_bounds && tileVariants[index - 1] == centerVariant || !topLeft_in_bounds && considerBorderAsNeighbor)
-				nighborsBitset |= (byte)(1 << (int)HexTileNeighbor.TOP_LEFT);
+				neighborsBitset |= (byte)(1 << (int)HexTileNeighbor.TOP_LEFT);
 		}
 
-		return nighborsBitset;
+		return neighborsBitset;
 	}
 	/// <summary>
 	/// Bit positions in the masks, clockwise from TOP; rotating a mask by one step maps each
@@ -162,13 +162,13 @@ public class HexField
 		tileVariants[tileIndex] = newTileVariant;
 		// The variant must be written first, because this tile's mask and every neighbour's mask
 		// compare against it.
-		tileNeighborsBitsets[tileIndex] = GetNighborsBitsetForTile(tileIndex / columns, tileIndex % columns, tileIndex);
+		tileNeighborsBitsets[tileIndex] = GetNeighborsBitsetForTile(tileIndex / columns, tileIndex % columns, tileIndex);
 		UpdateAreaAroundIndex(tileIndex);
 	}
 	private void UpdateAreaAroundIndex(int index)
 	{
 		ProcessTile recalcNeighborsDataForAreaAroundIndex = delegate (int r, int c, int i) {
-			tileNeighborsBitsets[i] = GetNighborsBitsetForTile(r, c, i);
+			tileNeighborsBitsets[i] = GetNeighborsBitsetForTile(r, c, i);
 		};
 
 		ForAllTileNeighbors(index, recalcNeighborsDataForAreaAroundIndex);

@@ -4,7 +4,7 @@ public static class ScenesNavigation {
 	private const string CHAPTERS_SELECTION = "ChaptersSelection";
 	private const string MINIGAMES_SELECTION = "MinigamesSelection";
 
-	// Unlock everything that would have been normally ulocked in chapters 2+, not only demo-content
+	// Unlock everything that would have been normally unlocked in chapters 2+, not only demo-content
 	public static bool UNLOCK_EVERYTHING_IN_DEMO = true;
 
 	/// <summary>
@@ -34,7 +34,7 @@ public static class ScenesNavigation {
 	/// <summary>
 	/// If we want to open the next scene of the current story - query the scene, that comes after this one (it may be the first scene of the next chapter)
 	/// </summary>
-	/// <returns>The next scene for sceneafter this one.</returns>
+	/// <returns>The next scene for the scene after this one.</returns>
 	/// <param name="scene">Scene.</param>
 	public static string GetNextSceneForScene(string scene) {
 		// First chapter containing the scene wins; for the last scene of a chapter this returns to

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// This is qn sample for how to create a clipped spite.
+/// This is a sample for how to create a clipped sprite.
 /// This script is inheriting tk2dBaseSprite and implements its own buildup
 /// of geometry and also UV's. This is the most simple way to implement a 
 /// sprite with custom geometry and UV layout.
