@@ -155,17 +155,17 @@ public abstract class GameRecallSubset : Game
 		}
 		// Fits the grid's aspect into the max box: 3x2 has aspect 1.5, the box 2.4/1.6 is also
 		// 1.5, so height 1.6, width 2.4, tile 0.8.
-		float size1 = (float)tableColumns / tableRows;
-		float size2 = maxTableWidth / maxTableHeight;
-		if (size2 < size1)
+		float tableAspect = (float)tableColumns / tableRows;
+		float maxTableAspect = maxTableWidth / maxTableHeight;
+		if (maxTableAspect < tableAspect)
 		{
 			tableWidth = maxTableWidth;
-			tableHeight = tableWidth / size1;
+			tableHeight = tableWidth / tableAspect;
 		}
 		else
 		{
 			tableHeight = maxTableHeight;
-			tableWidth = tableHeight * size1;
+			tableWidth = tableHeight * tableAspect;
 		}
 		// With zero sprites the table is 0x0 and this divides by zero.
 		tileSize = tableWidth / tableColumns;

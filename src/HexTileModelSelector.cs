@@ -79,7 +79,7 @@ public class HexTileModelSelector : CheckedMonoBehaviour
 				byte rotatedNeighborsBitset6 = MathUtils.RotateBitset6Left (model.neighborsBitset6, i);
 				if (rotatedNeighborsBitset6 == neighborsBitset6) {
 					if (null != model.prefab) {
-						Quaternion rotation = Quaternion.AngleAxis ((float)i * 60, Vector3.up);
+						Quaternion rotation = Quaternion.AngleAxis (i * 60, Vector3.up);
 						return (GameObject)UnityEngine.Object.Instantiate (model.prefab, Vector3.zero, rotation);
 					} else {
                         return null;

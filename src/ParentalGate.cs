@@ -60,11 +60,9 @@ public class ParentalGate : CheckedMonoBehaviour
 	{
         base.OnAwake();
 
-        Vector2 centerPoint = Popup.RectBtnCenter.center;
-
 		int nButtonsInRow = Mathf.Min(MAX_BUTTONS_IN_ROW, NUM_REPLIES);
-		// Both branches give 1, so the replies are always laid out in one row.
-		int nRows = (nButtonsInRow < MAX_BUTTONS_IN_ROW)? 1 : 1;
+		// The replies are always laid out in one row.
+		int nRows = 1;
 		
 		float fBtnWidth = Popup.RectBtnCenter.width;
         float fSpaceBtns = fBtnWidth * relBtnSpacing;
@@ -80,11 +78,11 @@ public class ParentalGate : CheckedMonoBehaviour
 		
 		for(int i = 0; i < NUM_REPLIES; ++i)
 		{
-			int k = i / nButtonsInRow;
-			int m = i % nButtonsInRow;
+			int nRow = i / nButtonsInRow;
+			int nColumn = i % nButtonsInRow;
 			
-			float fLeft = fTotalLeft + m * fBtnWidth + (m * fBtnWidth * relBtnSpacing);
-			float fTop = fTotalTop + k * fBtnHeight + (k * fBtnHeight * relBtnSpacing);
+			float fLeft = fTotalLeft + nColumn * fBtnWidth + (nColumn * fBtnWidth * relBtnSpacing);
+			float fTop = fTotalTop + nRow * fBtnHeight + (nRow * fBtnHeight * relBtnSpacing);
 
 			rectReplies[i] = new Rect(fLeft, fTop, fBtnWidth, fBtnHeight);
 		}
@@ -145,10 +143,10 @@ public class ParentalGate : CheckedMonoBehaviour
 	private void PutRandomWrongRepliesIntoOtherButtons()
 	{
 		// Finds the slot that holds the correct answer so it is left untouched.
-		int ob = System.Array.IndexOf(replies, correctReply);
+		int correctReplyIndex = System.Array.IndexOf(replies, correctReply);
 		for(int i = 0; i < replies.Length; ++i)
 		{
-			if(ob == i)
+			if(correctReplyIndex == i)
 			{
 				continue;
 			}
@@ -178,11 +176,11 @@ public class ParentalGate : CheckedMonoBehaviour
         GUI.DrawTexture(Popup.RectBg, Assets.Instance.texBgDialog);
 		GUIUtils.DrawLabelCentered(Popup.RectMessage, explanation + "\n\n" + mathTask);
 
-		for(int ik = 0; ik < replies.Length; ++ik)
+		for(int i = 0; i < replies.Length; ++i)
 		{
-			if(GUIUtils.DrawButton(rectReplies[ik], "", CustomStyle.BTN_1_1))
+			if(GUIUtils.DrawButton(rectReplies[i], "", CustomStyle.BTN_1_1))
 			{
-				if(replies[ik] == correctReply)
+				if(replies[i] == correctReply)
 				{
 					// A wrong answer regenerates the whole task, so guessing gets no help from the
 					// previous buttons.
@@ -195,7 +193,7 @@ public class ParentalGate : CheckedMonoBehaviour
 					GenerateMathTask();
 				}
 			}
-			GUIUtils.DrawHeader(rectReplies[ik], "" + replies[ik]);
+			GUIUtils.DrawHeader(rectReplies[i], "" + replies[i]);
 		}
 
         if(GUIUtils.DrawButton(rectClose, "", CustomStyle.BTN_CLOSE))

@@ -59,22 +59,21 @@ public static class Popup
 	/// </summary>
 	private static void Initialize()
 	{
-		float num = (float)Screen.height;
-		float num2 = num * 1.333f;
-		Popup.rectDialog = new Rect((float)Screen.width * 0.5f - num2 * 0.5f, 0f, num2, (float)Screen.height);
+		float dialogWidth = Screen.height * 1.333f;
+		Popup.rectDialog = new Rect(Screen.width * 0.5f - dialogWidth * 0.5f, 0f, dialogWidth, Screen.height);
 		Popup.rectHeader = new Rect(Popup.rectDialog.x + 35f * GUIScale.Scale, Popup.rectDialog.y + 35f * GUIScale.Scale, Popup.rectDialog.width - 70f * GUIScale.Scale, 64f * GUIScale.Scale);
 		Popup.rectMessage = new Rect(Popup.rectDialog.x + 50f * GUIScale.Scale, Popup.rectDialog.y + 40f * GUIScale.Scale, Popup.rectDialog.width - 100f * GUIScale.Scale, Popup.rectDialog.height - 100f * GUIScale.Scale);
 		Popup.rectIconLeft = new Rect(Popup.rectDialog.x + 15f * GUIScale.Scale, Popup.rectDialog.y + 15f * GUIScale.Scale, 128f * GUIScale.Scale, 128f * GUIScale.Scale);
 		Popup.rectIconRight = new Rect(Popup.rectDialog.x + Popup.rectDialog.width - 143f * GUIScale.Scale, Popup.rectDialog.y + 15f * GUIScale.Scale, 128f * GUIScale.Scale, 128f * GUIScale.Scale);
 		// Screen.width / 2 is integer division, so on odd widths the centred rects sit half a
 		// pixel left.
-		Popup.rectIllustration = new Rect((float)(Screen.width / 2) - 64f * GUIScale.Scale, Popup.rectDialog.y + Popup.rectDialog.height - 153f * GUIScale.Scale, 128f * GUIScale.Scale, 128f * GUIScale.Scale);
+		Popup.rectIllustration = new Rect(Screen.width / 2 - 64f * GUIScale.Scale, Popup.rectDialog.y + Popup.rectDialog.height - 153f * GUIScale.Scale, 128f * GUIScale.Scale, 128f * GUIScale.Scale);
 		Popup.rectBtnLeft = new Rect(Popup.rectDialog.x + 15f * GUIScale.Scale, Popup.rectDialog.y + Popup.rectDialog.height - 63f * GUIScale.Scale, 48f * GUIScale.Scale, 48f * GUIScale.Scale);
-		Popup.rectBtnCenter = new Rect((float)(Screen.width / 2) - 32f * GUIScale.Scale, Popup.rectDialog.y + Popup.rectDialog.height - 79f * GUIScale.Scale, 64f * GUIScale.Scale, 64f * GUIScale.Scale);
+		Popup.rectBtnCenter = new Rect(Screen.width / 2 - 32f * GUIScale.Scale, Popup.rectDialog.y + Popup.rectDialog.height - 79f * GUIScale.Scale, 64f * GUIScale.Scale, 64f * GUIScale.Scale);
 		Popup.rectBtnRight = new Rect(Popup.rectDialog.x + Popup.rectDialog.width - 63f * GUIScale.Scale, Popup.rectDialog.y + Popup.rectDialog.height - 63f * GUIScale.Scale, 48f * GUIScale.Scale, 48f * GUIScale.Scale);
 		Popup.rectBtnSkip = new Rect(Popup.rectDialog.x + Popup.rectDialog.width - 79f * GUIScale.Scale, Popup.rectDialog.y + Popup.rectDialog.height - 99f * GUIScale.Scale, 64f * GUIScale.Scale, 32f * GUIScale.Scale);
-		Popup.rectFullScreen = new Rect(0f, 0f, (float)Screen.width, (float)Screen.height);
-		Popup.rectLoading = new Rect((float)(Screen.width / 2) - 128f * GUIScale.Scale, (float)(Screen.height / 2) - 20f * GUIScale.Scale, 256f * GUIScale.Scale, 40f * GUIScale.Scale);
+		Popup.rectFullScreen = new Rect(0f, 0f, Screen.width, Screen.height);
+		Popup.rectLoading = new Rect(Screen.width / 2 - 128f * GUIScale.Scale, Screen.height / 2 - 20f * GUIScale.Scale, 256f * GUIScale.Scale, 40f * GUIScale.Scale);
 	}
 
 	

@@ -58,21 +58,21 @@ public class TiledAutoscaledBg : CheckedMonoBehaviour
 	
 	private void DetermineBgSize()
 	{
-		int width = Screen.width;
-		int num = Screen.height;
-		this.ApplyWorkaroundForIOSScreenRotationBug(ref width, ref num);
-		this.bgWidth = (float)width;
+		int screenWidth = Screen.width;
+		int screenHeight = Screen.height;
+		this.ApplyWorkaroundForIOSScreenRotationBug(ref screenWidth, ref screenHeight);
+		this.bgWidth = screenWidth;
 		// This is a cover fit. With the 4096x3072 base on a 1920x1080 screen, the height is
 		// 1920*3072/4096 = 1440, which is at least 1080, so the width stays 1920 and bgTop = 540 -
 		// 720 = -180.
 		this.bgHeight = this.bgWidth * this.baseBgHeight / this.baseBgWidth;
-		if (this.bgHeight < (float)num)
+		if (this.bgHeight < screenHeight)
 		{
-			this.bgHeight = (float)num;
+			this.bgHeight = screenHeight;
 			this.bgWidth = this.bgHeight * this.baseBgWidth / this.baseBgHeight;
 		}
-		this.bgLeft = (float)width * 0.5f - this.bgWidth * 0.5f;
-		this.bgTop = (float)num * 0.5f - this.bgHeight * 0.5f;
+		this.bgLeft = screenWidth * 0.5f - this.bgWidth * 0.5f;
+		this.bgTop = screenHeight * 0.5f - this.bgHeight * 0.5f;
 		this.wasBgSizeDetermined = true;
 	}
 
@@ -84,9 +84,9 @@ public class TiledAutoscaledBg : CheckedMonoBehaviour
 		if (this.baseBgWidth > this.baseBgHeight && Application.platform == RuntimePlatform.IPhonePlayer && screenWidth < screenHeight)
 		{
 			Debug.Log("Applying workaround for Unity bug on iOS: screen orientation was falsely reported as portrait");
-			int num = screenWidth;
+			int reportedWidth = screenWidth;
 			screenWidth = screenHeight;
-			screenHeight = num;
+			screenHeight = reportedWidth;
 		}
 	}
 
@@ -94,17 +94,17 @@ public class TiledAutoscaledBg : CheckedMonoBehaviour
 	private void InitBgTiles()
 	{
 		this.rectBgTiles = new Rect[this.numTiles];
-		float num = this.bgWidth / (float)this.tilesColumns;
-		float num2 = this.bgHeight / (float)this.tilesRows;
-		int num3 = 0;
+		float tileWidth = this.bgWidth / this.tilesColumns;
+		float tileHeight = this.bgHeight / this.tilesRows;
+		int tileIndex = 0;
 		// Rects are filled row by row, so texBgTiles[row * tilesColumns + column] must hold the
 		// matching tile.
 		for (int i = 0; i < this.tilesRows; i++)
 		{
 			for (int j = 0; j < this.tilesColumns; j++)
 			{
-				this.rectBgTiles[num3] = new Rect(this.bgLeft + num * (float)j, this.bgTop + num2 * (float)i, num, num2);
-				num3++;
+				this.rectBgTiles[tileIndex] = new Rect(this.bgLeft + tileWidth * j, this.bgTop + tileHeight * i, tileWidth, tileHeight);
+				tileIndex++;
 			}
 		}
 	}

@@ -128,17 +128,17 @@ public class TimerDisplay : CheckedMonoBehaviour
 	
 	private void UpdateTimeCounter()
 	{
-		float num = 0f;
+		float elapsed = 0f;
 		// A negative timestamp marks a fresh reset. The first update only records the time, so the
 		// interval before it, and any pause within it, is not counted.
 		if (this.lastTimeDisplayRepaintTimestamp >= 0f)
 		{
-			num = Time.time - this.lastTimeDisplayRepaintTimestamp;
-			num -= this.durationFrozen;
+			elapsed = Time.time - this.lastTimeDisplayRepaintTimestamp;
+			elapsed -= this.durationFrozen;
 		}
 		this.durationFrozen = 0f;
 		this.lastTimeDisplayRepaintTimestamp = Time.time;
-		this.durationRunning += num;
+		this.durationRunning += elapsed;
 	}
 
 	
@@ -147,9 +147,9 @@ public class TimerDisplay : CheckedMonoBehaviour
 	/// </summary>
 	private string PrintTime(float seconds)
 	{
-		int num = (int)seconds;
-		int num2 = num % 60;
-		int num3 = num / 60;
-		return ((num3 >= 10) ? string.Empty : "0") + num3 + ":" + ((num2 >= 10) ? string.Empty : "0") + num2;
+		int wholeSeconds = (int)seconds;
+		int secondsOfMinute = wholeSeconds % 60;
+		int minutes = wholeSeconds / 60;
+		return ((minutes >= 10) ? string.Empty : "0") + minutes + ":" + ((secondsOfMinute >= 10) ? string.Empty : "0") + secondsOfMinute;
 	}
 }

@@ -31,8 +31,8 @@ public class UserSatisfactionSurvey : CheckedMonoBehaviour
 		// Unity's overloaded null check also treats a destroyed instance as null.
 		if (null == UserSatisfactionSurvey.instance)
 		{
-			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Assets.Instance.prefabUserSatisfactionSurvey.gameObject, Vector3.zero, Quaternion.identity);
-			UserSatisfactionSurvey.instance = gameObject.GetComponent<UserSatisfactionSurvey>();
+			GameObject surveyObject = (GameObject)UnityEngine.Object.Instantiate(Assets.Instance.prefabUserSatisfactionSurvey.gameObject, Vector3.zero, Quaternion.identity);
+			UserSatisfactionSurvey.instance = surveyObject.GetComponent<UserSatisfactionSurvey>();
 			UnityEngine.Object.DontDestroyOnLoad(UserSatisfactionSurvey.instance.gameObject);
 		}
 	}
@@ -40,8 +40,8 @@ public class UserSatisfactionSurvey : CheckedMonoBehaviour
 	
 	public static void ShowOnce()
 	{
-		int @int = PlayerPrefs.GetInt("USER_SATISFACTION_SURVEY_HAS_SHOWN", 0);
-		if (@int == 0)
+		int hasShown = PlayerPrefs.GetInt("USER_SATISFACTION_SURVEY_HAS_SHOWN", 0);
+		if (hasShown == 0)
 		{
 			UserSatisfactionSurvey.Show();
 			// The flag is set as soon as the survey is shown, whatever the user answers.
@@ -54,13 +54,13 @@ public class UserSatisfactionSurvey : CheckedMonoBehaviour
 	{
 		// The counter starts at 1, so the survey appears on the fifth call. Later calls keep
 		// counting past 5, so it does not reappear.
-		int num = PlayerPrefs.GetInt("USER_SATISFACTION_SURVEY_NUM_LAUNCHED", 1);
-		if (num == 5)
+		int numLaunched = PlayerPrefs.GetInt("USER_SATISFACTION_SURVEY_NUM_LAUNCHED", 1);
+		if (numLaunched == 5)
 		{
 			UserSatisfactionSurvey.Show();
 		}
-		num++;
-		PlayerPrefs.SetInt("USER_SATISFACTION_SURVEY_NUM_LAUNCHED", num);
+		numLaunched++;
+		PlayerPrefs.SetInt("USER_SATISFACTION_SURVEY_NUM_LAUNCHED", numLaunched);
 	}
 
 	

@@ -119,18 +119,10 @@ public static class WebLinks
 		if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
 		{
 			// Each part is escaped separately so the mailto separators ?, & and = stay literal.
-			string text = WebLinks.EscapeURLForMobile(WebLinks.FEEDBACK_EMAIL);
-			string text2 = WebLinks.EscapeURLForMobile(LanguageUtils.Get("STR_GAME_TITLE"));
-			string text3 = WebLinks.EscapeURLForMobile(LanguageUtils.Get("STR_FEEDBACK_EMAIL_STUB"));
-			ParentalGate.OpenURLWithExplanation(string.Concat(new string[]
-			{
-				"mailto:",
-				text,
-				"?subject=",
-				text2,
-				"&body=",
-				text3
-			}), LanguageUtils.Get("STR_SEND_FEEDBACK"));
+			string email = WebLinks.EscapeURLForMobile(WebLinks.FEEDBACK_EMAIL);
+			string subject = WebLinks.EscapeURLForMobile(LanguageUtils.Get("STR_GAME_TITLE"));
+			string body = WebLinks.EscapeURLForMobile(LanguageUtils.Get("STR_FEEDBACK_EMAIL_STUB"));
+			ParentalGate.OpenURLWithExplanation("mailto:" + email + "?subject=" + subject + "&body=" + body, LanguageUtils.Get("STR_SEND_FEEDBACK"));
 		}
 		else
 		{
