@@ -12,20 +12,18 @@ public abstract class CutsceneHorizontal : Cutscene
         rectSkip = GUIUtils.MakeRect(-64, 0, 64, 32);
         rectPrev = GUIUtils.MakeRect(0, -64, 64, 64);
 
-        // Operator order makes this Screen.height - 20 * Scale, e.g. height 768 with Scale 2 gives
-        // 728, so the square leaves a strip below.
-        float boxSize = Mathf.Min(Screen.width, Screen.height - 200 / 10 * GUIScale.Scale);
+        // The square leaves a strip of 20 * Scale below, e.g. height 768 with Scale 2 gives 728.
+        float boxSize = Mathf.Min(Screen.width, Screen.height - 20 * GUIScale.Scale);
 
         rectIllustration = new Rect((Screen.width - boxSize) / 2, 0, boxSize, boxSize);
-        // 800 / 10 is integer maths, so this is 80 * Scale.
-        rectShadeDown = new Rect(0, Screen.height - 800 / 10 * GUIScale.Scale, Screen.width, 800 / 10 * GUIScale.Scale);
+        rectShadeDown = new Rect(0, Screen.height - 80 * GUIScale.Scale, Screen.width, 80 * GUIScale.Scale);
         rectPortraitLeft = GUIUtils.MakeRect(0, -128, 128, 128);
         rectPortraitRight = GUIUtils.MakeRect(-128, -128, 128, 128);
-        rectSpeech = new Rect(80 * GUIScale.Scale, Screen.height - 500 / 10 * GUIScale.Scale, Screen.width - 160 * GUIScale.Scale, 450 / 10 * GUIScale.Scale);
-        rectSpeechBg = new Rect(56 * GUIScale.Scale, Screen.height - 600 / 10 * GUIScale.Scale, Screen.width - 114 * GUIScale.Scale, 560 / 10 * GUIScale.Scale);
+        rectSpeech = new Rect(80 * GUIScale.Scale, Screen.height - 50 * GUIScale.Scale, Screen.width - 160 * GUIScale.Scale, 45 * GUIScale.Scale);
+        rectSpeechBg = new Rect(56 * GUIScale.Scale, Screen.height - 60 * GUIScale.Scale, Screen.width - 114 * GUIScale.Scale, 56 * GUIScale.Scale);
         // Left speech starts 128 * Scale in to clear the left portrait; the right one keeps the
         // same width from 8 so it ends before the right portrait.
-        rectSpeechLeft = new Rect(128 * GUIScale.Scale, Screen.height - 600 / 10 * GUIScale.Scale, Screen.width - 136 * GUIScale.Scale, 600 / 10 * GUIScale.Scale);
-        rectSpeechRight = new Rect(8 * GUIScale.Scale, Screen.height - 600 / 10 * GUIScale.Scale, Screen.width - 136 * GUIScale.Scale, 600 / 10 * GUIScale.Scale);
+        rectSpeechLeft = new Rect(128 * GUIScale.Scale, Screen.height - 60 * GUIScale.Scale, Screen.width - 136 * GUIScale.Scale, 60 * GUIScale.Scale);
+        rectSpeechRight = new Rect(8 * GUIScale.Scale, Screen.height - 60 * GUIScale.Scale, Screen.width - 136 * GUIScale.Scale, 60 * GUIScale.Scale);
     }
 }
