@@ -20,8 +20,8 @@ public static partial class Scenes
 		isRegistered = true;
 		RegisterAssets();
 		RegisterMenus();
-		RegisterMinigames();
-		RegisterMoreMinigames();
+		RegisterMemoryAndTableGames();
+		RegisterRecallBucketAndReactionGames();
 	}
 
 	/// <summary>

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class MoreMinigamesTests
+public class RecallBucketAndReactionGamesTests
 {
 	static bool Shown(Component c)
 	{

@@ -1,6 +1,6 @@
-// The scenes of the second half of the minigames: recall subset (generated and predefined), drag
-// into buckets, recall buckets and reaction, each a game camera with its fields set as the editor
-// would, plus the sprites the game expects in the scene (blank placeholder art).
+// The scenes of the recall, bucket and reaction minigames: recall subset (generated and
+// predefined), drag into buckets, recall buckets and reaction, each a game camera with its fields
+// set as the editor would, plus the sprites the game expects in the scene (blank placeholder art).
 using UnityEngine;
 
 public static partial class Scenes
@@ -8,7 +8,7 @@ public static partial class Scenes
 	static SpriteHighlight prefabSpriteHighlight;
 	static GameObject prefabReqSpriteBg;
 
-	static void RegisterMoreMinigames()
+	static void RegisterRecallBucketAndReactionGames()
 	{
 		Engine.RegisterScene("GameRecallSubsetGenerated", BuildRecallSubsetGenerated);
 		Engine.RegisterScene("GameRecallSubsetPredefined", BuildRecallSubsetPredefined);
@@ -21,7 +21,7 @@ public static partial class Scenes
 	/// The prefabs of these scenes, made once: the highlight frame (a sprite without a collider, so
 	/// taps go through to the picture) and the background of the reaction game's required sprite.
 	/// </summary>
-	static void MakeMoreMinigamesPrefabs()
+	static void MakeRecallBucketAndReactionPrefabs()
 	{
 		if (prefabSpriteHighlight != null) {
 			return;
@@ -43,7 +43,7 @@ public static partial class Scenes
 
 	static void BuildRecallSubsetGenerated()
 	{
-		MakeMoreMinigamesPrefabs();
+		MakeRecallBucketAndReactionPrefabs();
 		var game = MakeGameCamera<GameRecallSubsetGenerated>();
 		SetRecallSubsetFields(game);
 		game.takeCommonSpritesSet = true;
@@ -54,7 +54,7 @@ public static partial class Scenes
 
 	static void BuildRecallSubsetPredefined()
 	{
-		MakeMoreMinigamesPrefabs();
+		MakeRecallBucketAndReactionPrefabs();
 		var game = MakeGameCamera<GameRecallSubsetPredefined>();
 		SetRecallSubsetFields(game);
 		string[] names = { "Apple", "Ball", "Cat", "Drum", "Fish", "Kite" };
@@ -95,7 +95,7 @@ public static partial class Scenes
 
 	static void BuildDragIntoBuckets()
 	{
-		MakeMoreMinigamesPrefabs();
+		MakeRecallBucketAndReactionPrefabs();
 		var game = MakeGameCamera<GameDragIntoBuckets>();
 		MakeBucketsScene(game, "Drag");
 		game.instructions = "STR_DRAG_INTO_BUCKETS_INSTRUCTIONS";
@@ -105,7 +105,7 @@ public static partial class Scenes
 
 	static void BuildRecallBuckets()
 	{
-		MakeMoreMinigamesPrefabs();
+		MakeRecallBucketAndReactionPrefabs();
 		var game = MakeGameCamera<GameRecallBuckets>();
 		MakeBucketsScene(game, "Recall");
 		game.randomizeSolution = true;
@@ -117,7 +117,7 @@ public static partial class Scenes
 
 	static void BuildReaction()
 	{
-		MakeMoreMinigamesPrefabs();
+		MakeRecallBucketAndReactionPrefabs();
 		var game = MakeGameCamera<GameReaction>();
 		var button = tk2dSpriteCollectionData.CreateBlank("AlertButton", new string[] { "alert" }, 0.5f, 0.5f);
 		game.alertButton = MakeSprite("AlertButton", button, 0, new Vector3(1.2f, 0.2f, 0)).gameObject;

@@ -1,6 +1,6 @@
-// The scenes of the first minigames: memory, Schulte table and correction task, each a game
-// camera with its fields set as the editor would, plus the sprites and prefabs the game expects
-// (blank placeholder art; the pictures are those of the Assets prefab).
+// The scenes of the memory and table minigames: memory, Schulte table and correction task, each a
+// game camera with its fields set as the editor would, plus the sprites and prefabs the game
+// expects (blank placeholder art; the pictures are those of the Assets prefab).
 using UnityEngine;
 
 public static partial class Scenes
@@ -9,7 +9,7 @@ public static partial class Scenes
 	static tk2dSprite prefabSpriteToMarkBg;
 	static Picture[] prefabsMemoryPictures;
 
-	static void RegisterMinigames()
+	static void RegisterMemoryAndTableGames()
 	{
 		Engine.RegisterScene("GameMemory", BuildMemory);
 		Engine.RegisterScene("GameSchulteTable", BuildSchulteTable);
@@ -21,7 +21,7 @@ public static partial class Scenes
 	/// counts), the frame behind the correction task's target, and one memory Picture per shared
 	/// picture sprite.
 	/// </summary>
-	static void MakeMinigamesPrefabs()
+	static void MakeMemoryAndTableGamesPrefabs()
 	{
 		if (prefabTableTile != null) {
 			return;
@@ -45,7 +45,7 @@ public static partial class Scenes
 
 	static void BuildMemory()
 	{
-		MakeMinigamesPrefabs();
+		MakeMemoryAndTableGamesPrefabs();
 		var game = MakeGameCamera<GameMemory>();
 		game.numCards = 8;
 		game.numColumns = 4;
@@ -59,7 +59,7 @@ public static partial class Scenes
 
 	static void BuildSchulteTable()
 	{
-		MakeMinigamesPrefabs();
+		MakeMemoryAndTableGamesPrefabs();
 		var game = MakeGameCamera<GameSchulteTable>();
 		game.columns = 3;
 		game.rows = 2;
@@ -78,8 +78,8 @@ public static partial class Scenes
 
 	static void BuildCorrectionTask()
 	{
-		MakeMinigamesPrefabs();
-		MakeMoreMinigamesPrefabs();
+		MakeMemoryAndTableGamesPrefabs();
+		MakeRecallBucketAndReactionPrefabs();
 		var game = MakeGameCamera<GameCorrectionTask>();
 		game.columns = 4;
 		game.rows = 3;
