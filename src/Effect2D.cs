@@ -27,8 +27,7 @@ public class Effect2D :  CheckedMonoBehaviour
 
 	private void Update()
 	{
-		float deltaSec = Time.deltaTime;
-  	    fSecRemainTillNextFrame -= deltaSec;
+  	    fSecRemainTillNextFrame -= Time.deltaTime;
 	    if (fSecRemainTillNextFrame <= 0f)
         {
 	        //reset timer

@@ -10,7 +10,7 @@ public class GUIStartScreen : CheckedMonoBehaviour
 	public Texture2D texLogo;
 	/// <summary>
 	/// Layout rects are filled once in Start from GUIUtils helpers; negative offsets, as in the
-	/// bottom-row buttons, appear to count from the right or bottom edge.
+	/// bottom-row buttons, count from the right or bottom edge.
 	/// </summary>
 	private Rect rectExitBtn, rectTitle, rectTitleText, rectStartBtn, rectSoundBtn, rectMusicBtn, rectTest, rectCredits;
 	private Rect rectCurLanguageButton, rectCurLanguageLabel;
