@@ -42,8 +42,6 @@ public class GamePointer : CheckedMonoBehaviour {
     protected bool IsOverObject(Vector3 screenPosition, out RaycastHit hitInfo) {
 
         Ray ray = GetComponent<Camera>().ScreenPointToRay(screenPosition);
-        bool isHit = Physics.Raycast(ray, out hitInfo, Mathf.Infinity);
-
-        return isHit;
+        return Physics.Raycast(ray, out hitInfo, Mathf.Infinity);
     }
 }

@@ -9,8 +9,7 @@ public class XMLSerialization
 	public static string UTF8ByteArrayToString (byte[] characters)
 	{
 		UTF8Encoding encoding = new UTF8Encoding ();
-		string constructedString = encoding.GetString (characters);
-		return (constructedString);
+		return encoding.GetString (characters);
 	}
 	
 	
@@ -31,14 +30,11 @@ public class XMLSerialization
 	/// </summary>
 	public static string SerializeObject<T> (object pObject)
 	{
-		string XmlizedString = null;
 		MemoryStream memoryStream = new MemoryStream ();
 		XmlSerializer xs = new XmlSerializer (typeof(T));
 		XmlTextWriter xmlTextWriter = new XmlTextWriter (memoryStream, Encoding.UTF8);
 		xs.Serialize (xmlTextWriter, pObject);
-		memoryStream = (MemoryStream)xmlTextWriter.BaseStream;
-		XmlizedString = UTF8ByteArrayToString (memoryStream.ToArray ());
-		return XmlizedString;
+		return UTF8ByteArrayToString (memoryStream.ToArray ());
 	}
 	
 	
